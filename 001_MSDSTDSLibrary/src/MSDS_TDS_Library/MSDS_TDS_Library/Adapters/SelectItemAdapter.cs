@@ -1,0 +1,112 @@
+using System;
+using Android.Widget;
+using Android.Support.V7.Widget;
+using Android.Views;
+using System.Collections.Generic;
+using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model;
+
+namespace MSDS_TDS_Library.Adapters
+{
+    public class SelectItemAdapter : RecyclerView.Adapter
+    {
+        public event EventHandler<int> ItemClick;
+        public static int checkedPosition;
+
+        public List<ApplicationLanguage> _itemWrapper;
+        public SelectItemAdapter(List<ApplicationLanguage> languages)
+        {
+            _itemWrapper = languages;
+        }
+
+        public void SetItems(List<ApplicationLanguage> languages) { 
+            this._itemWrapper = languages;
+            NotifyDataSetChanged();
+        }
+        public override int ItemCount => _itemWrapper.Count;
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            var view = holder as ItemViewHolder;
+            view.Bind(_itemWrapper[position]);
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            var itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.SettingItemView, parent,
+                false);
+         
+            var vh = new ItemViewHolder(itemView, OnClick, this);
+
+            return vh;
+        }
+
+
+
+        public class ItemViewHolder : RecyclerView.ViewHolder, View.IOnClickListener
+        {
+            public ImageView Image { get; set; }
+            public TextView Caption { get; set; }
+
+            private View view { get; set; }
+
+            private SelectItemAdapter _refAdapter { get; set; }
+
+            public ItemViewHolder(View itemview, Action<int, View> listener, SelectItemAdapter adapter) : base(itemview)
+            {
+                _refAdapter = adapter;
+
+                Caption = itemview.FindViewById<TextView>(Resource.Id.SetttingTitle);
+                Image = itemview.FindViewById<ImageView>(Resource.Id.ivPhoto);
+                view = itemview;
+
+                itemview.Click += (sender, e) => listener(Position, sender as View);
+            }
+
+            public void Bind(ApplicationLanguage item)
+            {
+                
+                if (SelectItemAdapter.checkedPosition == -1)
+                {
+                    Image.Visibility = ViewStates.Gone;
+                }
+                else
+                {
+                    if (SelectItemAdapter.checkedPosition == this.AdapterPosition)
+                    {
+                        Image.Visibility = ViewStates.Visible;
+                    }
+                    else
+                    {
+                        Image.Visibility = ViewStates.Gone;
+                    }
+                }
+
+                Caption.Text = item.Description;
+
+                view.SetOnClickListener(this);
+            }
+
+            public void OnClick(View v)
+            {
+                Image.Visibility = ViewStates.Visible;
+                if (SelectItemAdapter.checkedPosition != this.AdapterPosition)
+                {
+                    _refAdapter.NotifyItemChanged(SelectItemAdapter.checkedPosition);
+                    SelectItemAdapter.checkedPosition = this.AdapterPosition;
+                }
+                _refAdapter.ItemClick?.Invoke(this, AdapterPosition);
+            }
+        }
+
+        void OnClick(int arg1, View arg2)
+        {
+            var tic = arg2.FindViewById<ImageView>(Resource.Id.ivPhoto);
+            tic.Visibility = ViewStates.Visible;
+            ItemClick?.Invoke(this, arg1);
+        }
+        void OssnClick(int obj)
+        {
+            ItemClick?.Invoke(this, obj);
+        }
+    }
+}

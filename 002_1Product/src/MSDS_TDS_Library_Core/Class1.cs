@@ -1,0 +1,13 @@
+using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model;
+using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.WebFile;
+using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities;
+
+namespace MSDS_TDS_Library_Core
+{
+    public class Class1
+    {
+        public Class1()
+        {
+        }
+    }
+}
