@@ -1,5 +1,4 @@
 using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model;
-using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.WebFile;
 using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities;
 
 namespace MSDS_TDS_Library_Core

@@ -551,11 +551,11 @@ namespace MSDS_TDS_Library.Fragments
                 ShowSpinner("Loading");
                 if (AppSettings.iS_MSDSMode)
                 {
-                    searchViewModel.GetDataSheet(SearchModeEnum.MSDS, query);
+                    searchViewModel.GetDataSheet(SearchModeEnum.Msds, query);
                 }
                 else
                 {
-                    searchViewModel.GetDataSheet(SearchModeEnum.TDS, query);
+                    searchViewModel.GetDataSheet(SearchModeEnum.Tds, query);
                 }
                 return false;
             }

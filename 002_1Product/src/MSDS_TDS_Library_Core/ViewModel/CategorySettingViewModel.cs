@@ -21,7 +21,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         /// <param name="searchMode"></param>
         public void GetCategories(SearchModeEnum searchMode)
         {
-            if (searchMode == SearchModeEnum.MSDS)
+            if (searchMode == SearchModeEnum.Msds)
             {
                 SearchService.Instance.GetMsdsCategories(AppSettings.Instance.MsdsCountrySetting.Value, AppSettings.Instance.MsdsLanguageSetting.Value, AppSettings.Instance.MsdsBrandSetting.Value, new DownloadStringCompletedEventHandler(DataLoaded));
             }
