@@ -1,0 +1,89 @@
+// Stand-in for Mono.Android's Android.Runtime, Android.OS, Android.Util, Java.Lang, Java.IO and Java.Util.Jar.
+using System;
+using System.IO;
+
+namespace Android.Runtime
+{
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class ResourceDesignerAttribute : Attribute
+    {
+        public ResourceDesignerAttribute(string fullName)
+        {
+            FullName = fullName;
+        }
+
+        public string FullName { get; }
+        public bool IsApplication { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public class GeneratedEnumAttribute : Attribute
+    {
+    }
+}
+
+namespace Android.OS
+{
+    public class Bundle
+    {
+    }
+
+    public static class Environment
+    {
+    }
+}
+
+namespace Android.Util
+{
+    public static class Log
+    {
+    }
+}
+
+namespace Java.Lang
+{
+    public class Object
+    {
+    }
+}
+
+namespace Java.Util.Jar
+{
+    public class JarFile
+    {
+    }
+}
+
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        internal readonly string Path;
+
+        public File(string path)
+        {
+            Path = path;
+        }
+    }
+
+    public abstract class OutputStream : Java.Lang.Object
+    {
+        public abstract void Write(byte[] buffer, int offset, int count);
+        public abstract void Flush();
+        public abstract void Close();
+    }
+
+    public class FileOutputStream : OutputStream
+    {
+        private readonly FileStream stream;
+
+        public FileOutputStream(string path)
+        {
+            stream = new FileStream(path, FileMode.Create);
+        }
+
+        public override void Write(byte[] buffer, int offset, int count) => stream.Write(buffer, offset, count);
+        public override void Flush() => stream.Flush();
+        public override void Close() => stream.Dispose();
+    }
+}
