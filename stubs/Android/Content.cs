@@ -25,8 +25,9 @@ namespace Android.Content
         {
             if (intent.Action != Intent.ActionView || intent.Data == null)
                 throw new InvalidOperationException("No Activity found to handle " + intent.Action);
+            // the viewer app starts after the caller's handler returns
             string file = intent.Data.File;
-            Host.Happened.Add($"viewer: {intent.Type} {intent.Data} -> {file} ({new FileInfo(file).Length} bytes)");
+            Host.Post(() => Host.Happened.Add($"viewer: {intent.Type} {intent.Data} -> {file} ({new FileInfo(file).Length} bytes)"));
         }
     }
 

@@ -21,6 +21,9 @@ namespace Android.Support.V4.App
         public Context Context => Activity;
         public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
 
+        // the id of the container the fragment was added to
+        public int Id { get; internal set; }
+
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -112,6 +115,7 @@ namespace Android.Support.V4.App
         internal void Add(Fragment fragment, ViewGroup container, bool isNew)
         {
             fragment.Activity = activity;
+            fragment.Id = container.Id;
             Added.Add((fragment, container));
             if (isNew)
                 fragment.OnCreate(null);

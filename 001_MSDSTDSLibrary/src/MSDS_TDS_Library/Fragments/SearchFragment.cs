@@ -431,7 +431,7 @@ namespace MSDS_TDS_Library.Fragments
             {
                 fragment = SelectItemFragment.NewInstance(AppSettings.MSDS_CATEGORY);
             }
-            FragmentManager.BeginTransaction().AddToBackStack("selectItem").Replace(Resource.Id.main_content, fragment).Commit();
+            FragmentManager.BeginTransaction().AddToBackStack("selectItem").Replace(this.Id, fragment).Commit();
 
         }
 

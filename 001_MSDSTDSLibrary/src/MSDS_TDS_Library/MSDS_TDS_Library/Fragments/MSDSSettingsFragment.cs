@@ -109,7 +109,7 @@ namespace MSDS_TDS_Library.Fragments
             { 
                 FragmentManager.BeginTransaction()
                 .AddToBackStack("selectItem")
-                .Replace(Resource.Id.content_frame, fragment)
+                .Replace(this.Id, fragment)
                 .Commit();
             }
         }
