@@ -133,7 +133,7 @@ namespace MSDS_TDS_Library.Fragments
             alert.SetButton("OK", (c, ev) =>
             {
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Loading", Acr.UserDialogs.MaskType.Black);
-                myDocumentsViewModel.DeleteHistory(dataSheets[e].FileName);
+                myDocumentsViewModel.DeleteHistory(filteredDataSheets[e].FileName);
 
             });
             alert.SetButton2("Cancel", (c, ev) =>
@@ -155,7 +155,7 @@ namespace MSDS_TDS_Library.Fragments
             try
             {
                 var downloadPath= Helper.GetDownloadPath();
-                var path = System.IO.Path.Combine(downloadPath, dataSheets[e].FileName);
+                var path = System.IO.Path.Combine(downloadPath, filteredDataSheets[e].FileName);
                 Java.IO.File file = new Java.IO.File(path);
                 var area3 = FileProvider.GetUriForFile(Activity, Activity.ApplicationContext.PackageName + ".provider", file);
                 var pdfIntent = new Android.Content.Intent(Android.Content.Intent.ActionView);
@@ -200,6 +200,7 @@ namespace MSDS_TDS_Library.Fragments
             }
             dataSheets = dataSheets.OrderBy(sheet => sheet.SheetInformation.ProductName).ToList();
             docadapter.SetAdapterResults(dataSheets);
+            filteredDataSheets = dataSheets;
             docadapter.NotifyDataSetChanged();
             if(myDocumentsViewModel.historyDataCount == 0)
             {
