@@ -58,6 +58,7 @@ namespace MSDS_TDS_Library.Tests
         {
             string data = NewData();
             Directory.CreateDirectory(Path.GetDirectoryName(Database(data)));
+            Directory.CreateDirectory(Path.Combine(data, "Documents"));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets/history.sqlite"), Database(data));
             Sql(data, "UPDATE Setting SET SettingValue = 'English', SettingDescription = 'en' WHERE SettingKey = 'ApplicationLanguage'");
             foreach (var (key, value) in new[] { ("MsdsCountry", "United Kingdom"), ("MsdsLanguage", "English"), ("MsdsBrand", "Dynacoat") }.Concat(tds ? new[] { ("TdsCountry", "United Kingdom"), ("TdsLanguage", "English"), ("TdsBrand", "Sikkens") } : new (string, string)[0]))
