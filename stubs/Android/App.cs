@@ -67,7 +67,7 @@ namespace Android.App
     {
         internal string Title;
         internal string Message;
-        internal (string Text, EventHandler<DialogClickEventArgs> Handler, int Which)[] Buttons = new (string, EventHandler<DialogClickEventArgs>, int)[2];
+        internal (string Text, EventHandler<DialogClickEventArgs> Handler)[] Buttons = new (string, EventHandler<DialogClickEventArgs>)[2];
 
         public class Builder : Java.Lang.Object
         {
@@ -84,9 +84,9 @@ namespace Android.App
 
         public void SetMessage(string message) => Message = message;
 
-        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => Buttons[0] = (text, handler, -1);
+        public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => Buttons[0] = (text, handler);
 
-        public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) => Buttons[1] = (text, handler, -2);
+        public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) => Buttons[1] = (text, handler);
 
         public void SetCanceledOnTouchOutside(bool cancel)
         {
@@ -110,7 +110,7 @@ namespace Android.App
             if (button.Text == null)
                 throw new ArgumentException("the dialog has no button " + text);
             Dismiss();
-            button.Handler?.Invoke(this, new DialogClickEventArgs(button.Which));
+            button.Handler?.Invoke(this, new DialogClickEventArgs());
         }
     }
 }

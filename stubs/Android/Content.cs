@@ -75,12 +75,9 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        internal DialogClickEventArgs(int which)
+        internal DialogClickEventArgs()
         {
-            Which = which;
         }
-
-        public int Which { get; }
     }
 }
 

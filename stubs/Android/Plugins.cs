@@ -8,10 +8,7 @@ namespace Acr.UserDialogs
 {
     public enum MaskType
     {
-        None,
-        Clear,
-        Black,
-        Gradient
+        Black = 2
     }
 
     public interface IUserDialogs
@@ -59,10 +56,7 @@ namespace Xamarin.Essentials
 {
     public enum NetworkAccess
     {
-        Unknown = 0,
         None = 1,
-        Local = 2,
-        ConstrainedInternet = 3,
         Internet = 4
     }
 

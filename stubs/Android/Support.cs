@@ -284,7 +284,7 @@ namespace Android.Support.V7.Widget
                 ItemView = itemView;
             }
 
-            public View ItemView { get; }
+            internal View ItemView { get; }
             public int Position { get; internal set; } = -1;
             public int AdapterPosition { get; internal set; } = -1;
         }

@@ -11,13 +11,11 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8
     }
 
     public enum Keycode
     {
-        Back = 4
     }
 
     public class KeyEvent : Java.Lang.Object
@@ -49,7 +47,7 @@ namespace Android.Views
         }
 
         public Context Context { get; }
-        public int Id { get; set; }
+        internal int Id { get; set; }
         public ViewStates Visibility { get; set; } = ViewStates.Visible;
 
         public event EventHandler Click
@@ -96,14 +94,14 @@ namespace Android.Views
         {
         }
 
-        public void AddView(View child)
+        internal void AddView(View child)
         {
             child.Parent?.RemoveView(child);
             Children.Add(child);
             child.Parent = this;
         }
 
-        public void RemoveView(View child)
+        internal void RemoveView(View child)
         {
             Children.Remove(child);
             child.Parent = null;
