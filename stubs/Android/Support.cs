@@ -66,6 +66,7 @@ namespace Android.Support.V4.App
         private readonly FragmentActivity activity;
         private readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
         private readonly List<FragmentTransaction> backStack = new List<FragmentTransaction>();
+        private readonly Dictionary<Fragment, View> views = new Dictionary<Fragment, View>();
         internal readonly List<(Fragment Fragment, ViewGroup Container)> Added = new List<(Fragment, ViewGroup)>();
 
         internal FragmentManager(FragmentActivity activity)
@@ -122,7 +123,7 @@ namespace Android.Support.V4.App
             var view = fragment.OnCreateView(LayoutInflater.From(activity), container, null);
             if (view != null)
                 container.AddView(view);
-            Views[fragment] = view;
+            views[fragment] = view;
             fragment.OnViewCreated(view, null);
         }
 
@@ -130,11 +131,9 @@ namespace Android.Support.V4.App
         {
             Added.RemoveAll(a => a.Fragment == fragment);
             fragment.OnDestroyView();
-            if (Views.TryGetValue(fragment, out var view) && view != null)
+            if (views.TryGetValue(fragment, out var view) && view != null)
                 view.Parent?.RemoveView(view);
         }
-
-        private readonly Dictionary<Fragment, View> Views = new Dictionary<Fragment, View>();
     }
 
     public class FragmentTransaction : Java.Lang.Object
