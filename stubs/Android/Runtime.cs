@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android's Android.Runtime, Android.OS, Android.Util, Java.Lang, Java.IO and Java.Util.Jar.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Android.Runtime
@@ -26,6 +27,11 @@ namespace Android.OS
 {
     public class Bundle
     {
+        private readonly Dictionary<string, string> strings = new Dictionary<string, string>();
+
+        public void PutString(string key, string value) => strings[key] = value;
+
+        public string GetString(string key) => strings.TryGetValue(key, out var value) ? value : null;
     }
 
     public static class Environment

@@ -78,6 +78,15 @@ namespace MSDS_TDS_Library.Tests
             Assert.Contains("title: Select your country", screens[4]);
             Assert.Contains("dialog: Alert!!! | Please select to Continue | [OK]", screens[4]);
             Assert.Equal("", Setting(data, "MsdsCountry"));
+
+            screens = Scenario.Run(Scenario.NewData(), "press OK; tap LanguageLayout; menu done_menu");
+            Assert.Contains("title: Language", screens[3]);
+            Assert.Contains("dialog: Alert!!! | Please select to Continue | [OK]", screens[3]);
+
+            data = Scenario.Configured();
+            screens = Scenario.Run(data, "nav navigation_notifications; tap MsdsSetting; tap BrandSetting; item 0; menu done_menu; nav navigation_main; tap rl_Category; menu done_menu");
+            Assert.Contains("title: Select product category", screens[8]);
+            Assert.Contains("dialog: Alert!!! | Please select to Continue | [OK]", screens[8]);
         }
 
         [Fact]

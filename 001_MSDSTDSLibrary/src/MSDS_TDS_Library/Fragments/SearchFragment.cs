@@ -151,6 +151,7 @@ namespace MSDS_TDS_Library.Fragments
             searchViewModel.dataSuccessUiUpdate -= GotoDocumentPage;
             searchViewModel.dataSuccessUiUpdate+= GotoDocumentPage;
 
+            searchViewModel.recordAlert -= ShowRecordAlert;
             searchViewModel.recordAlert += ShowRecordAlert;
 
              searchViewModel.viewPDFEvent -= ViewPDF;

@@ -52,6 +52,7 @@ namespace MSDS_TDS_Library.Fragments
         {
             setting = Setting;
             var fragment = new SelectItemFragment { Arguments = new Bundle() };
+            fragment.Arguments.PutString("setting", Setting);
 
             return fragment;
         }
@@ -64,6 +65,7 @@ namespace MSDS_TDS_Library.Fragments
         #endregion
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            setting = Arguments.GetString("setting");
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 if (setting == "")
@@ -577,7 +579,7 @@ namespace MSDS_TDS_Library.Fragments
                 return;
             }
 
-            if (SettingsAdapter.checkedPosition == -1)
+            if ((setting == "" ? SelectItemAdapter.checkedPosition : setting == AppSettings.MSDS_CATEGORY || setting == AppSettings.TDS_CATEGORY ? CategoryAdapter.checkedPosition : SettingsAdapter.checkedPosition) == -1)
             {
                 ShowValidationAlert();
                 return;

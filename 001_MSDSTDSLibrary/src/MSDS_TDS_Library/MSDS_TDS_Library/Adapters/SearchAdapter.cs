@@ -27,6 +27,7 @@ namespace MSDS_TDS_Library.Adapters
             public TextView Category;
             public ImageView ImageView;
             public ImageView AddOrDeleteButton;
+            public EventHandler AddOrDeleteClick;
             private SearchAdapter _refAdapter { get; set; }
             public MyViewHolder(View itemView, Action<int, View> listener, SearchAdapter adapter) : base(itemView)
             {
@@ -69,7 +70,8 @@ namespace MSDS_TDS_Library.Adapters
                 {
                     ItemAddClick.Invoke(this, viewHolder.AdapterPosition);
                 };
-                viewHolder.AddOrDeleteButton.Click -= buttonOnClick;
+                viewHolder.AddOrDeleteButton.Click -= viewHolder.AddOrDeleteClick;
+                viewHolder.AddOrDeleteClick = buttonOnClick;
                 viewHolder.AddOrDeleteButton.Click += buttonOnClick;
                 var resourceId = (int)typeof(Resource.Drawable).GetField(icon).GetValue(null);
 

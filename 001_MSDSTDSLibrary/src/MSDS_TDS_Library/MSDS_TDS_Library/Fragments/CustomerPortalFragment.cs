@@ -35,13 +35,16 @@ namespace MSDS_TDS_Library.Fragments
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
+            if (fragment == null)
+            {
             Launcher.OpenAsync("https://my.customer-portal.example");
-            Fragment fragment = SettingsFragment.NewInstance();
+            fragment = SettingsFragment.NewInstance();
             FragmentManager.BeginTransaction()
             .AddToBackStack("selectItem")
             .Replace(Resource.Id.content_frame, fragment)
             .Commit();
             MainActivity.bottomNavigation.SelectedItemId = Resource.Id.action_settings;
+            }
             base.OnViewCreated(view, savedInstanceState);
 
 
@@ -67,7 +70,7 @@ public class HelloWebViewClient : WebViewClient
 
     {
         view.LoadUrl(request.Url.ToString());
-        return false;
+        return true;
     }
 
 
