@@ -77,10 +77,11 @@ namespace MSDS_TDS_Library.Tests
         }
 
         [Fact]
-        public void ACountryListComesFromTheServiceAndAnErrorWhenItIsDown()
+        public void ACountryListComesFromTheServiceAndErrorsWhenItIsDown()
         {
             var viewModel = new MSDSCountrySettingViewModel();
-            string error = null;
+            var tdsViewModel = new TDSCountrySettingsViewModel();
+            string error = null, msdsConfigError = null, tdsConfigError = null;
             Await(done =>
             {
                 viewModel.countryMSDSEventHandler += (s, e) => done();
@@ -96,12 +97,24 @@ namespace MSDS_TDS_Library.Tests
                     viewModel.countryMSDSErrorEventHandler += (s, message) => { error = message; done(); };
                     viewModel.GetMSDSCountries();
                 });
+                Await(done =>
+                {
+                    viewModel.countryMSDSErrorEventHandler = (s, message) => { msdsConfigError = message; done(); };
+                    viewModel.GetMSDSSearchConfiguration("Germany");
+                });
+                Await(done =>
+                {
+                    tdsViewModel.countryTDSErrorEventHandler += (s, message) => { tdsConfigError = message; done(); };
+                    tdsViewModel.GetTDSConfiguration("France");
+                });
             }
             finally
             {
                 core.Service.Start();
             }
             Assert.Contains("refused", error);
+            Assert.Contains("refused", msdsConfigError);
+            Assert.Contains("refused", tdsConfigError);
         }
 
         [Fact]
@@ -131,6 +144,12 @@ namespace MSDS_TDS_Library.Tests
             Scenario.Sql(core.Data, "DELETE FROM History WHERE FileName LIKE 'filler%'");
             Assert.Equal(1, refused);
             Assert.Equal(0L, rows());
+
+            // counting the saved documents leaves no connection open
+            Func<int> open = () => Directory.GetFiles("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget == Scenario.Database(core.Data));
+            int before = open();
+            viewModel.HistoryRecords();
+            Assert.Equal(before, open());
         }
 
         [Fact]

@@ -54,9 +54,9 @@ namespace MSDS_TDS_Library.Tests
         {
             string data = Scenario.Configured("PRI");
             var screens = Scenario.Run(data, "submit; item 1");
-            string file = Path.Combine(data, "cache", "dynacoat-adhesion-primer-msds-en.pdf");
+            string file = Path.Combine(data, "Documents", "tmp", "dynacoat-adhesion-primer-msds-en.pdf");
             Assert.Contains("loading shown: Opening", screens[2]);
-            Assert.Contains($"viewer: application/pdf content://com.selrotec.msdstdslibrary.provider/cache/dynacoat-adhesion-primer-msds-en.pdf -> {file} ({new FileInfo(file).Length} bytes)", screens[2]);
+            Assert.Contains($"viewer: application/pdf content://com.selrotec.msdstdslibrary.provider/files/tmp/dynacoat-adhesion-primer-msds-en.pdf -> {file} ({new FileInfo(file).Length} bytes)", screens[2]);
             Assert.StartsWith("%PDF", File.ReadAllText(file));
         }
 

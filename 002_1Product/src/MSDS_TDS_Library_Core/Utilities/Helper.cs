@@ -70,7 +70,7 @@ namespace Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities
                 Directory.CreateDirectory(tempPath);
             }
 
-            return Path.GetTempPath();
+            return tempPath;
         }
 
         public static string GetDownloadPath()

@@ -34,7 +34,10 @@ namespace MSDS_TDS_Library_Core.ViewModel
         }
         void GetMsdsSearchConfig_Handler(object sender, DownloadStringCompletedEventArgs e)
         {
-            this.MsdsSearchConfig(this, e);
+            if (e.Error == null)
+                this.MsdsSearchConfig(this, e);
+            else
+                this.countryMSDSErrorEventHandler.Invoke(this, e.Error.Message);
         }
 
         private void DataLoaded(object sender, DownloadStringCompletedEventArgs e)

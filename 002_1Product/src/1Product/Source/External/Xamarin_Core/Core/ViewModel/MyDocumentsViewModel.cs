@@ -43,7 +43,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
 
                 var command = connection.CreateCommand();
 
-                string storestmt = "SELECT COUNT(*) FROM History GROUP BY FileName";
+                string storestmt = "SELECT COUNT(DISTINCT FileName) FROM History";
                 command.CommandText = storestmt;
 
                 connection.Open();
@@ -58,6 +58,11 @@ namespace MSDS_TDS_Library_Core.ViewModel
             {
                 Console.Error.WriteLine("exception occured due to " + e?.ToString());
                 return 0;
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
 
 
@@ -113,7 +118,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
                 command.CommandText = query;
                 connection.Open();
 
-                SqliteDataReader sqliteDataReader = command.ExecuteReader();
+                using SqliteDataReader sqliteDataReader = command.ExecuteReader();
                 while (sqliteDataReader.Read())
                 {
                     if (!string.IsNullOrEmpty((string)sqliteDataReader["FileName"]))

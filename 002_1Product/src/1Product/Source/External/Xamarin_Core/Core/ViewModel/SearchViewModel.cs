@@ -105,8 +105,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
                         {
                             fileStream.Write(buffer, 0, count);
                         }
-                        SqliteConnection connection = null;
-                        connection = Helper.CreateDBConnnection();
+                        using SqliteConnection connection = Helper.CreateDBConnnection();
 
                         var command = connection.CreateCommand();
 
@@ -147,6 +146,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             catch (Exception e2)
             {
                 Console.Error.WriteLine(e2.Message);
+                this.searchErrorEvent.Invoke(this, e2.Message);
             }
             finally
             {
@@ -182,6 +182,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             }
             catch (Exception e2)
             {
+                this.searchErrorEvent.Invoke(this, e2.Message);
             }
             finally
             {
@@ -212,9 +213,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
 
             try
             {
-                SqliteConnection connection = null;
-
-                connection = Helper.CreateDBConnnection();
+                using SqliteConnection connection = Helper.CreateDBConnnection();
 
                 var command = connection.CreateCommand();
 
@@ -224,7 +223,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
 
                 connection.Open();
 
-                SqliteDataReader sqliteDataReader = command.ExecuteReader();
+                using SqliteDataReader sqliteDataReader = command.ExecuteReader();
                 if (!sqliteDataReader.HasRows)
                 {
                     isExisting = false;
@@ -234,6 +233,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
+                throw;
             }
             return isExisting;
         }
@@ -245,7 +245,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             {
                 connection = Helper.CreateDBConnnection();
 
-                var command = connection.CreateCommand();
+                using var command = connection.CreateCommand();
 
                 string storestmt = "SELECT COUNT(*) FROM History";
                 command.CommandText = storestmt;
@@ -259,7 +259,12 @@ namespace MSDS_TDS_Library_Core.ViewModel
             catch (Exception e)
             {
                 Console.Error.WriteLine("exception occured due to " + e?.ToString());
-                return 0;
+                throw;
+            }
+            finally
+            {
+                if (connection != null)
+                    connection.Close();
             }
 
 

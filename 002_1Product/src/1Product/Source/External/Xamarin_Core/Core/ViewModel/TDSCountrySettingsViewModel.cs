@@ -43,7 +43,10 @@ namespace MSDS_TDS_Library_Core.ViewModel
 
         void GetTdsSearchConfig_Handler(object sender, DownloadStringCompletedEventArgs e)
         {
-            this.configTDSEventHandler.Invoke(this, e.Result);
+            if (e.Error == null)
+                this.configTDSEventHandler.Invoke(this, e.Result);
+            else
+                this.countryTDSErrorEventHandler.Invoke(this, e.Error.Message);
         }
     }
 }
