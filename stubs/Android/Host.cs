@@ -100,7 +100,7 @@ namespace Android.Runtime
                 var provider = Manifest.Descendants("provider").First();
                 var paths = provider.Elements("meta-data").First().Attribute(AndroidNs + "resource").Value.Split('/')[1];
                 var roots = XElement.Load(AppFile(Path.Combine("Resources", "xml", paths + ".xml"))).Elements().Select(e =>
-                    ((string)e.Attribute("name"), Path.Combine(e.Name.LocalName == "cache-path" ? Path.GetTempPath() : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), (string)e.Attribute("path") ?? ""))).ToList();
+                    ((string)e.Attribute("name"), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), (string)e.Attribute("path") ?? ""))).ToList();
                 return ((string)provider.Attribute(AndroidNs + "authorities"), roots);
             }
         }

@@ -167,7 +167,7 @@ namespace MSDS_TDS_Library
                     }
                 }
 
-                if ((SelectItemFragment.setting == "" ? SelectItemAdapter.checkedPosition : SelectItemFragment.setting == AppSettings.MSDS_CATEGORY || SelectItemFragment.setting == AppSettings.TDS_CATEGORY ? CategoryAdapter.checkedPosition : SettingsAdapter.checkedPosition) == -1)
+                if (SelectItemFragment.CheckedPosition == -1)
                 {
                     ShowValidationAlert();
                     return true;

@@ -28,6 +28,7 @@ namespace MSDS_TDS_Library.Fragments
         ItemWrapper mPhotoAlbum;
         SelectItemAdapter mAdapter;
         public static string setting;
+        public static int CheckedPosition => setting == "" ? SelectItemAdapter.checkedPosition : setting == AppSettings.MSDS_CATEGORY || setting == AppSettings.TDS_CATEGORY ? CategoryAdapter.checkedPosition : SettingsAdapter.checkedPosition;
         Android.App.AlertDialog alert;
         private MSDSBrandSettingViewModel mSDSBrandSettingViewModel;
         private SettingsAdapter settingsAdapter;
@@ -579,7 +580,7 @@ namespace MSDS_TDS_Library.Fragments
                 return;
             }
 
-            if ((setting == "" ? SelectItemAdapter.checkedPosition : setting == AppSettings.MSDS_CATEGORY || setting == AppSettings.TDS_CATEGORY ? CategoryAdapter.checkedPosition : SettingsAdapter.checkedPosition) == -1)
+            if (CheckedPosition == -1)
             {
                 ShowValidationAlert();
                 return;
