@@ -54,10 +54,10 @@ namespace MSDS_TDS_Library.Tests
             Assert.Equal(new[] { "France", "United Kingdom" }, countries.Select(c => c.Name));
             Assert.Equal(countries.Select(c => c.Name), countries.Select(c => c.Value));
 
-            var languages = Helper.ConvertToObject2<ApplicationLanguage>("\"[{\\\"Code\\\":\\\"en\\\",\\\"Description\\\":\\\"English\\\"}]\"");
+            var languages = Helper.ConvertToObjectList<ApplicationLanguage>("\"[{\\\"Code\\\":\\\"en\\\",\\\"Description\\\":\\\"English\\\"}]\"");
             Assert.Equal(new ApplicationLanguage("en", "English"), languages.Single());
 
-            var result = Helper.ConvertToObject3<SearchResult>("\"{\\\"TotalResults\\\":1,\\\"DataSheets\\\":[{\\\"FileName\\\":\\\"a.pdf\\\",\\\"DownloadFile\\\":\\\"a.pdf\\\",\\\"SheetInformation\\\":{\\\"ProductName\\\":\\\"Alpha\\\",\\\"Brand\\\":\\\"Wanda\\\"}}]}\"");
+            var result = Helper.ConvertToObject<SearchResult>("\"{\\\"TotalResults\\\":1,\\\"DataSheets\\\":[{\\\"FileName\\\":\\\"a.pdf\\\",\\\"DownloadFile\\\":\\\"a.pdf\\\",\\\"SheetInformation\\\":{\\\"ProductName\\\":\\\"Alpha\\\",\\\"Brand\\\":\\\"Wanda\\\"}}]}\"");
             Assert.Equal(1, result.TotalResults);
             Assert.Equal("Alpha", result.DataSheets[0].SheetInformation.ProductName);
 

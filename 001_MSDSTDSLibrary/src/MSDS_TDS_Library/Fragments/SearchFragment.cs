@@ -346,7 +346,7 @@ namespace MSDS_TDS_Library.Fragments
             UserDialogs.Instance.HideLoading();
             if (AppSettings.iS_MSDSMode)
             {
-                searchResultMSDS = RemoveDuplicatesSet(Helper.ConvertToObject3<SearchResult>(result));
+                searchResultMSDS = RemoveDuplicatesSet(Helper.ConvertToObject<SearchResult>(result));
                 if (searchResultMSDS.DataSheets.Count > 0)
                 {
                     mSDSadapter.SetAdapterResults(searchResultMSDS.DataSheets);
@@ -362,7 +362,7 @@ namespace MSDS_TDS_Library.Fragments
             }
             else
             {
-                searchResultTDS = RemoveDuplicatesSet(Helper.ConvertToObject3<SearchResult>(result));
+                searchResultTDS = RemoveDuplicatesSet(Helper.ConvertToObject<SearchResult>(result));
                 if (searchResultTDS.DataSheets.Count > 0)
                 {
                     tDSadapter.SetAdapterResults(searchResultTDS.DataSheets);

@@ -359,7 +359,7 @@ namespace MSDS_TDS_Library.Fragments
         {
             ShowSpinner();
             mSDSLanguageSettingViewModel = new MSDSLanguageSettingViewModel();
-            mSDSLanguageSettingViewModel.GetMSDLanguage();
+            mSDSLanguageSettingViewModel.GetMSDSLanguage();
             mSDSLanguageSettingViewModel.languageMSDSEventHandler += MSDSLanguageDataReceived;
             mSDSLanguageSettingViewModel.languageMSDSErrorEventHandler += LanguageDataErrorReceived;
         }

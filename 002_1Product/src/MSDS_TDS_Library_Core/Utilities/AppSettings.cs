@@ -73,7 +73,7 @@ namespace Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities
 
             try
             {
-                dbConnection = Helper.CreateDBConnnection();
+                dbConnection = Helper.CreateDBConnection();
                 SqliteCommand command = dbConnection.CreateCommand();
                 string sql = @"SELECT * FROM Setting";
                 command.CommandText = sql;
@@ -113,7 +113,7 @@ namespace Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities
 
             try
             {
-                dbConnection = Helper.CreateDBConnnection();
+                dbConnection = Helper.CreateDBConnection();
                 SqliteCommand command = dbConnection.CreateCommand();
                 string sql = @"UPDATE Setting SET SettingValue = @SettingValue, SettingDescription = @SettingDescription WHERE SettingKey = @SettingKey";
                 command.CommandText = sql;

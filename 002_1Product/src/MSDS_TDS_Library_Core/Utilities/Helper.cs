@@ -26,14 +26,14 @@ namespace Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities
             return results;
         }
 
-        public static List<T> ConvertToObject2<T>(string data)
+        public static List<T> ConvertToObjectList<T>(string data)
         {
             var dataToConvert = data.Replace("\\\"", "\"").Remove(0, 1);
             dataToConvert = dataToConvert.Remove(dataToConvert.Length - 1, 1);
             return JsonConvert.DeserializeObject<List<T>>(dataToConvert);
         }
 
-        public static T ConvertToObject3<T>(string data)
+        public static T ConvertToObject<T>(string data)
         {
             var dataToConvert = data.Replace("\\\"", "\"").Remove(0, 1);
             dataToConvert = dataToConvert.Remove(dataToConvert.Length - 1, 1);
@@ -83,7 +83,7 @@ namespace Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "..");
         }
 
-        public static SqliteConnection CreateDBConnnection()
+        public static SqliteConnection CreateDBConnection()
         {
             var filePath = Path.Combine(GetDBPath(), "history.sqlite");
             return new SqliteConnection("Data Source=" + filePath);

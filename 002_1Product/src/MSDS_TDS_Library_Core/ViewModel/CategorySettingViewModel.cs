@@ -40,7 +40,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         {
             if (e.Error == null)
             {
-                categories = Helper.ConvertToObject2<Setting>(e.Result);
+                categories = Helper.ConvertToObjectList<Setting>(e.Result);
                 // set the event
                 categoriesEventHandler.Invoke(this, null);
             }

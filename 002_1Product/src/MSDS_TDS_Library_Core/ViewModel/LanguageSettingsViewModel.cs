@@ -27,7 +27,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         {
             if (e.Error == null)
             {
-                this.languages = Helper.ConvertToObject2<ApplicationLanguage>(e.Result);
+                this.languages = Helper.ConvertToObjectList<ApplicationLanguage>(e.Result);
                 this.languageEventHandler.Invoke(this, null);
 
             }

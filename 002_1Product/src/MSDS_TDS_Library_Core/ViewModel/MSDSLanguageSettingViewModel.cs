@@ -18,7 +18,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         }
 
 
-        public void GetMSDLanguage()
+        public void GetMSDSLanguage()
         {
             SearchService.Instance.GetMsdsLanguages(AppSettings.Instance.MsdsCountrySetting.Value, DataLoaded);
         }

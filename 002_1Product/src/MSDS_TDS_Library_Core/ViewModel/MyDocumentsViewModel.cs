@@ -39,7 +39,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         {
             try
             {
-                connection = Helper.CreateDBConnnection();
+                connection = Helper.CreateDBConnection();
 
                 var command = connection.CreateCommand();
 
@@ -72,7 +72,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
         {
             try
             {
-                connection = Helper.CreateDBConnnection();
+                connection = Helper.CreateDBConnection();
 
                 var command = connection.CreateCommand();
 
@@ -109,7 +109,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             SqliteConnection connection = null;
             try
             {
-                connection = Helper.CreateDBConnnection();
+                connection = Helper.CreateDBConnection();
 
                 var command = connection.CreateCommand();
 

@@ -105,7 +105,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
                         {
                             fileStream.Write(buffer, 0, count);
                         }
-                        using SqliteConnection connection = Helper.CreateDBConnnection();
+                        using SqliteConnection connection = Helper.CreateDBConnection();
 
                         var command = connection.CreateCommand();
 
@@ -213,7 +213,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
 
             try
             {
-                using SqliteConnection connection = Helper.CreateDBConnnection();
+                using SqliteConnection connection = Helper.CreateDBConnection();
 
                 var command = connection.CreateCommand();
 
@@ -243,7 +243,7 @@ namespace MSDS_TDS_Library_Core.ViewModel
             SqliteConnection connection = null;
             try
             {
-                connection = Helper.CreateDBConnnection();
+                connection = Helper.CreateDBConnection();
 
                 using var command = connection.CreateCommand();
 
