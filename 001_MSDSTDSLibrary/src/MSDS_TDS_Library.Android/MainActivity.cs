@@ -172,7 +172,7 @@ namespace MSDS_TDS_Library
                     ShowValidationAlert();
                     return true;
                 }
-                if (Settings == "TdsSBrand")
+                if (Settings == "TdsBrand")
                 {
                     AppSettings.Instance.TdsBrandSetting = AppSettings.Instance.TdsBrandSettingTemp;
                     AppSettings.Instance.TdsCategorySetting = new Setting(string.Empty, string.Empty);
@@ -183,18 +183,18 @@ namespace MSDS_TDS_Library
                     AppSettings.Instance.TdsBrandSetting = new Setting(string.Empty, string.Empty);
                     AppSettings.Instance.TdsCategorySetting = new Setting(string.Empty, string.Empty);
                 }
-                else if (Settings == "TDSConfiration")
+                else if (Settings == "TDSConfiguration")
                 {
                     AppSettings.Instance.TdsCountrySetting = AppSettings.Instance.TdsCountrySettingTemp;
                     AppSettings.Instance.TdsLanguageSetting = new Setting(string.Empty, string.Empty);
                     AppSettings.Instance.TdsBrandSetting = new Setting(string.Empty, string.Empty);
                     AppSettings.Instance.TdsCategorySetting = new Setting(string.Empty, string.Empty);
                 }
-                else if (Settings == "TDSCatConfiration")
+                else if (Settings == "TDSCategory")
                 {
                     AppSettings.Instance.TdsCategorySetting = AppSettings.Instance.TdsCategorySettingTemp;
                 }
-                else if (Settings == "MSDSCatConfiration")
+                else if (Settings == "MSDSConfiguration")
                 {
                     AppSettings.Instance.MsdsCountrySetting = AppSettings.Instance.MsdsCountrySettingTemp;
                     AppSettings.Instance.MsdsLanguageSetting = new Setting(string.Empty, string.Empty);
@@ -212,7 +212,7 @@ namespace MSDS_TDS_Library
                     AppSettings.Instance.MsdsBrandSetting = AppSettings.Instance.MsdsBrandSettingTemp;
                     AppSettings.Instance.MsdsCategorySetting = new Setting(string.Empty, string.Empty);
                 }
-                else if (Settings == "mSDSCateory")
+                else if (Settings == "MSDSCategory")
                 {
                     AppSettings.Instance.MsdsCategorySetting = AppSettings.Instance.MsdsCategorySettingTemp;
                 }

@@ -202,7 +202,7 @@ namespace MSDS_TDS_Library.Fragments
             if (searchResultMSDS != null && AppSettings.iS_MSDSMode)
             {
                 mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultMSDS.DataSheets, false);
-                mSDSadapter.ItemClick += MSDSCateoryDataSelected;
+                mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick += MSDSSaveDataSelected;
                 recyclerView.SetAdapter(mSDSadapter);
                 mSDSadapter.NotifyDataSetChanged();
@@ -210,21 +210,21 @@ namespace MSDS_TDS_Library.Fragments
             else if (AppSettings.iS_MSDSMode)
             {
                 mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(new List<DataSheet>(), false);
-                mSDSadapter.ItemClick += MSDSCateoryDataSelected;
+                mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick += MSDSSaveDataSelected;
                 recyclerView.SetAdapter(mSDSadapter);
             }
             else if (searchResultTDS != null)
             {
                 tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultTDS.DataSheets, false);
-                tDSadapter.ItemClick += tDSCateoryDataSelected;
+                tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
             }
             else
             {
                 tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(new List<DataSheet>(), false);
-                tDSadapter.ItemClick += tDSCateoryDataSelected;
+                tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
             }
@@ -411,13 +411,13 @@ namespace MSDS_TDS_Library.Fragments
             alert.Show();
         }
 
-        private void tDSCateoryDataSelected(object sender, int e)
+        private void TDSViewDataSelected(object sender, int e)
         {
             ShowSpinner("Opening");
             searchViewModel.GetDataSheet(searchResultTDS.DataSheets[e].DownloadFile, "TDS", searchResultTDS.DataSheets[e].FileName);
 
         }
-        private void MSDSCateoryDataSelected(object sender, int e)
+        private void MSDSViewDataSelected(object sender, int e)
         {
             ShowSpinner("Opening");
             searchViewModel.GetDataSheet(searchResultMSDS.DataSheets[e].DownloadFile, "MSDS", searchResultMSDS.DataSheets[e].FileName);
@@ -446,7 +446,7 @@ namespace MSDS_TDS_Library.Fragments
             else
             {
                 tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultTDS != null ? searchResultTDS.DataSheets : new List<DataSheet>(), false);
-                tDSadapter.ItemClick += tDSCateoryDataSelected;
+                tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
             }
@@ -477,7 +477,7 @@ namespace MSDS_TDS_Library.Fragments
             else
             {
                 mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultMSDS != null ? searchResultMSDS.DataSheets : new List<DataSheet>(), false);
-                mSDSadapter.ItemClick += MSDSCateoryDataSelected;
+                mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick +=MSDSSaveDataSelected; 
                 recyclerView.SetAdapter(mSDSadapter);
             }

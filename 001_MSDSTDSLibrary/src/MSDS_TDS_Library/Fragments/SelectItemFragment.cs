@@ -34,7 +34,7 @@ namespace MSDS_TDS_Library.Fragments
         private SettingsAdapter settingsAdapter;
         MSDSCountrySettingViewModel mSDSCountrySettingViewModel;
 
-        private List<Setting> countires;
+        private List<Setting> countries;
         private LanguageSettingsViewModel languageSettingsViewModel;
         private MSDSLanguageSettingViewModel mSDSLanguageSettingViewModel;
         private TDSCountrySettingsViewModel tdsCountrySettingViewModel;
@@ -155,13 +155,13 @@ namespace MSDS_TDS_Library.Fragments
             UserDialogs.Instance.HideLoading();
 
             var adapter = new CategoryAdapter(categorySettingViewModel.categories);
-            adapter.ItemClick += tDSCateoryDataSelected;
+            adapter.ItemClick += TdsCategoryDataSelected;
             mRecycleView.SetAdapter(adapter);
             adapter.NotifyDataSetChanged();
         }
-        private void tDSCateoryDataSelected(object sender, int e)
+        private void TdsCategoryDataSelected(object sender, int e)
         {
-            MainActivity.Settings = "TDSCatConfiration";
+            MainActivity.Settings = "TDSCategory";
             AppSettings.Instance.TdsCategorySettingTemp =categorySettingViewModel.categories[e];
         }
 
@@ -195,13 +195,13 @@ namespace MSDS_TDS_Library.Fragments
             }
             UserDialogs.Instance.HideLoading();
             var adapter = new CategoryAdapter(categorySettingViewModel.categories);
-            adapter.ItemClick += mSDSCateoryDataSelected;
+            adapter.ItemClick += MSDSCategoryDataSelected;
             mRecycleView.SetAdapter(adapter);
             adapter.NotifyDataSetChanged();
         }
-        private void mSDSCateoryDataSelected(object sender, int e)
+        private void MSDSCategoryDataSelected(object sender, int e)
         {
-            MainActivity.Settings = "mSDSCateory";
+            MainActivity.Settings = "MSDSCategory";
             AppSettings.Instance.MsdsCategorySettingTemp = categorySettingViewModel.categories[e];
             AppSettings.Instance.SaveSettings();
         }
@@ -233,13 +233,13 @@ namespace MSDS_TDS_Library.Fragments
             UserDialogs.Instance.HideLoading();
 
             settingsAdapter = new SettingsAdapter(tDSBrandSettingsViewModel.brands);
-            settingsAdapter.ItemClick += TdsSBrandDataSelected;
+            settingsAdapter.ItemClick += TdsBrandDataSelected;
             mRecycleView.SetAdapter(settingsAdapter);
             settingsAdapter.NotifyDataSetChanged();
         }
-        private void TdsSBrandDataSelected(object sender, int e)
+        private void TdsBrandDataSelected(object sender, int e)
         {
-            MainActivity.Settings = "TdsSBrand";
+            MainActivity.Settings = "TdsBrand";
             AppSettings.Instance.TdsBrandSettingTemp = tDSBrandSettingsViewModel.brands[e];
         }
 
@@ -287,7 +287,7 @@ namespace MSDS_TDS_Library.Fragments
             tdsCountrySettingViewModel.GetTDSCountries();
             tdsCountrySettingViewModel.countryTDSEventHandler += CountryTdsDataReceived;
             tdsCountrySettingViewModel.countryTDSErrorEventHandler += LanguageDataErrorReceived;
-            tdsCountrySettingViewModel.configTDSEventHandler += TDSConfirationSettings;
+            tdsCountrySettingViewModel.configTDSEventHandler += TDSConfigurationSettings;
         }
 
         private void CountryTdsDataReceived(object sender, EventArgs e)
@@ -374,9 +374,9 @@ namespace MSDS_TDS_Library.Fragments
             mSDSCountrySettingViewModel.MsdsSearchConfig += GetMsdsSearchConfig_Handler;
         }
 
-        private void TDSConfirationSettings(object sender, string result)
+        private void TDSConfigurationSettings(object sender, string result)
         {
-            MainActivity.Settings = "TDSConfiration";
+            MainActivity.Settings = "TDSConfiguration";
             AppSettings.Instance.TdsSearchConfigSetting = new Setting(string.Empty, result);
 
         }
@@ -411,7 +411,7 @@ namespace MSDS_TDS_Library.Fragments
         private void GetMsdsSearchConfig_Handler(object o, DownloadStringCompletedEventArgs e)
         {
             AppSettings.Instance.MsdsSearchConfigSetting = new Setting(string.Empty, e.Result);
-            MainActivity.Settings = "MSDSCatConfiration";
+            MainActivity.Settings = "MSDSConfiguration";
         }
 
         private void GetApplicationLanguage()
