@@ -51,7 +51,7 @@ namespace MSDS_TDS_Library.Adapters
             }
         }
 
-        private void OssnClick(int obj)
+        private void OnItemClick(int obj)
         {
             if (ItemClick != null) // Event can be null if no subscribers
             {

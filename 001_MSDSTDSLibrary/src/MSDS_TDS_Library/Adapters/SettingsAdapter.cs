@@ -109,7 +109,7 @@ namespace MSDS_TDS_Library.Adapters
             tic.Visibility = ViewStates.Visible;
             ItemClick?.Invoke(this, arg1);
         }
-        void OssnClick(int obj)
+        void OnItemClick(int obj)
         {
             ItemClick?.Invoke(this, obj);
         }

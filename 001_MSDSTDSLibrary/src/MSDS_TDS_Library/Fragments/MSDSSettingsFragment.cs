@@ -41,27 +41,27 @@ namespace MSDS_TDS_Library.Fragments
             ((AppCompatActivity)this.Activity).SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             View countrySetting = view.FindViewById(Resource.Id.CountrySetting);
             LinearLayout countryLayout = (LinearLayout)countrySetting.FindViewById(Resource.Id.SettingLayout);
-            countryLayout.Click += View1_Click;
+            countryLayout.Click += CountrySetting_Click;
             TextView countryTitle = (TextView)countrySetting.FindViewById(Resource.Id.SettingTitle);
             countryTitle.Text = "Select your country";
             countryText = (TextView)countrySetting.FindViewById(Resource.Id.SettingDetail);
-            countrySetting.Click += View1_Click;
+            countrySetting.Click += CountrySetting_Click;
 
             View languageSetting = view.FindViewById(Resource.Id.LanguageSetting);
             LinearLayout languagelayout = (LinearLayout)languageSetting.FindViewById(Resource.Id.SettingLayout);
-            languagelayout.Click += View2_Click;
+            languagelayout.Click += LanguageSetting_Click;
             TextView languageTitle = (TextView)languageSetting.FindViewById(Resource.Id.SettingTitle);
             languageTitle.Text = "Select your language";
             languageText = (TextView)languageSetting.FindViewById(Resource.Id.SettingDetail);
-            languageSetting.Click += View2_Click;
+            languageSetting.Click += LanguageSetting_Click;
 
-            View mSDSSetting = view.FindViewById(Resource.Id.BrandSetting);
-            LinearLayout brandLayout = (LinearLayout)mSDSSetting.FindViewById(Resource.Id.SettingLayout);
-            brandLayout.Click += View3_Click;
-            TextView brandTitle = (TextView)mSDSSetting.FindViewById(Resource.Id.SettingTitle);
-            brandText = (TextView)mSDSSetting.FindViewById(Resource.Id.SettingDetail);
+            View brandSetting = view.FindViewById(Resource.Id.BrandSetting);
+            LinearLayout brandLayout = (LinearLayout)brandSetting.FindViewById(Resource.Id.SettingLayout);
+            brandLayout.Click += BrandSetting_Click;
+            TextView brandTitle = (TextView)brandSetting.FindViewById(Resource.Id.SettingTitle);
+            brandText = (TextView)brandSetting.FindViewById(Resource.Id.SettingDetail);
             brandTitle.Text = "Select brand";
-            mSDSSetting.Click += View3_Click;
+            brandSetting.Click += BrandSetting_Click;
             RefreshUi();
             base.OnViewCreated(view, savedInstanceState);
         }
@@ -72,7 +72,7 @@ namespace MSDS_TDS_Library.Fragments
             brandText.Text = AppSettings.Instance.MsdsBrandSetting.Value;
         }
 
-        private void View3_Click(object sender, EventArgs e)
+        private void BrandSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "Select brand";
             MSDS_TDS_Library.Adapters.SettingsAdapter.checkedPosition = -1;
@@ -87,7 +87,7 @@ namespace MSDS_TDS_Library.Fragments
             base.OnDestroyView();
         }
 
-        private void View2_Click(object sender, EventArgs e)
+        private void LanguageSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "Select your language";
             MSDS_TDS_Library.Adapters.SettingsAdapter.checkedPosition = -1;
@@ -95,7 +95,7 @@ namespace MSDS_TDS_Library.Fragments
             LoadFragment();
         }
 
-        private void View1_Click(object sender, EventArgs e)
+        private void CountrySetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "Select your country";
             MSDS_TDS_Library.Adapters.SettingsAdapter.checkedPosition = -1;

@@ -157,10 +157,10 @@ namespace MSDS_TDS_Library.Fragments
                 var downloadPath= Helper.GetDownloadPath();
                 var path = System.IO.Path.Combine(downloadPath, filteredDataSheets[e].FileName);
                 Java.IO.File file = new Java.IO.File(path);
-                var area3 = FileProvider.GetUriForFile(Activity, Activity.ApplicationContext.PackageName + ".provider", file);
+                var uri = FileProvider.GetUriForFile(Activity, Activity.ApplicationContext.PackageName + ".provider", file);
                 var pdfIntent = new Android.Content.Intent(Android.Content.Intent.ActionView);
                 pdfIntent.SetFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTop);
-                pdfIntent.SetDataAndType(area3, "application/pdf");
+                pdfIntent.SetDataAndType(uri, "application/pdf");
                 pdfIntent.AddFlags(Android.Content.ActivityFlags.GrantReadUriPermission);
                 try
                 {

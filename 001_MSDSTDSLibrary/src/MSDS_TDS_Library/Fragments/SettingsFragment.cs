@@ -55,8 +55,8 @@ namespace MSDS_TDS_Library.Fragments
             TextView languageTitle = (TextView)languageSetting.FindViewById(Resource.Id.SettingTitle);
             languageTitle.Text = "Language";
             LinearLayout languageLayout = (LinearLayout)languageSetting.FindViewById(Resource.Id.SettingLayout);
-            languageLayout.Click += View1_Click;
-            languageSetting.Click += View1_Click;
+            languageLayout.Click += LanguageSetting_Click;
+            languageSetting.Click += LanguageSetting_Click;
             languageText = (TextView)languageSetting.FindViewById(Resource.Id.SettingDetail);
             languageText.Text = "";
 
@@ -64,23 +64,23 @@ namespace MSDS_TDS_Library.Fragments
             TextView mSDSTitle = (TextView)mSDSSetting.FindViewById(Resource.Id.SettingTitle);
             mSDSTitle.Text = "MSDS Settings";
             LinearLayout mSDSLayout = (LinearLayout)mSDSSetting.FindViewById(Resource.Id.SettingLayout);
-            mSDSLayout.Click += View2_Click;
-            mSDSSetting.Click += View2_Click;
+            mSDSLayout.Click += MsdsSetting_Click;
+            mSDSSetting.Click += MsdsSetting_Click;
             mSDSText = (TextView)mSDSSetting.FindViewById(Resource.Id.SettingDetail);
 
             View tDSSetting = view.FindViewById(Resource.Id.TdsSetting);
             TextView tDSTitle = (TextView)tDSSetting.FindViewById(Resource.Id.SettingTitle);
             tDSTitle.Text = "TDS Settings";
             LinearLayout tDSLayout = (LinearLayout)tDSSetting.FindViewById(Resource.Id.SettingLayout);
-            tDSLayout.Click += View3_Click;
-            tDSSetting.Click += View3_Click;
+            tDSLayout.Click += TdsSetting_Click;
+            tDSSetting.Click += TdsSetting_Click;
             tDSText = (TextView)tDSSetting.FindViewById(Resource.Id.SettingDetail);
             tDSText.Text = "";
 
             View customerSetting = view.FindViewById(Resource.Id.CustomerSetting);
-            LinearLayout customerText = (LinearLayout)customerSetting.FindViewById(Resource.Id.SettingLayout);
-            customerText.Click += View4_Click;
-            customerSetting.Click += View4_Click;
+            LinearLayout customerLayout = (LinearLayout)customerSetting.FindViewById(Resource.Id.SettingLayout);
+            customerLayout.Click += CustomerSetting_Click;
+            customerSetting.Click += CustomerSetting_Click;
             TextView customerTitle = (TextView)customerSetting.FindViewById(Resource.Id.SettingTitle);
             customerTitle.Text = "Customer Service Portal";
             TextView customerDetail = (TextView)customerSetting.FindViewById(Resource.Id.SettingDetail);
@@ -97,25 +97,25 @@ namespace MSDS_TDS_Library.Fragments
             tDSText.Text = AppSettings.Instance.TdsBrandSetting.Value;
         }
 
-        private void View4_Click(object sender, EventArgs e)
+        private void CustomerSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "Customer Service Portal";
             LoadFragment(3);
         }
 
-        private void View3_Click(object sender, EventArgs e)
+        private void TdsSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "TDS Settings";
             LoadFragment(2);
         }
 
-        private void View1_Click(object sender, EventArgs e)
+        private void LanguageSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "Language";
             LoadFragment(0);
         }
 
-        private void View2_Click(object sender, EventArgs e)
+        private void MsdsSetting_Click(object sender, EventArgs e)
         {
             Activity.Title = "MSDS Settings";
             LoadFragment(1);
