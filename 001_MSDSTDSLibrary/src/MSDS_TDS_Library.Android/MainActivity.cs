@@ -90,7 +90,6 @@ namespace MSDS_TDS_Library
                 {
                     Directory.CreateDirectory(dbPath);
                 }
-                AssetManager assets = this.Assets;
                 Java.IO.OutputStream outp = new Java.IO.FileOutputStream(path);
                 Stream inp = this.Assets.Open("history.sqlite");
 
@@ -159,7 +158,6 @@ namespace MSDS_TDS_Library
             {
                 if (!string.IsNullOrEmpty(AppSettings.Instance.ApplicationLanguageSetting.Value))
                 {
-                    int id = item.ItemId;
                     if (SelectItemFragment.setting == "")
                     {
                         this.SupportFragmentManager.PopBackStackImmediate();

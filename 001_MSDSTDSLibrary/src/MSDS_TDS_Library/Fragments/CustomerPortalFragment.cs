@@ -22,8 +22,7 @@ namespace MSDS_TDS_Library.Fragments
 
         public static CustomerPortalFragment NewInstance()
         {
-            var frag1 = new CustomerPortalFragment { Arguments = new Bundle() };
-            return frag1;
+            return new CustomerPortalFragment { Arguments = new Bundle() };
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

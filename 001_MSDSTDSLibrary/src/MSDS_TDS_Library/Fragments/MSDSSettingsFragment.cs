@@ -24,8 +24,7 @@ namespace MSDS_TDS_Library.Fragments
 
         public static MSDSSettingsFragment NewInstance()
         {
-            var frag1 = new MSDSSettingsFragment { Arguments = new Bundle() };
-            return frag1;
+            return new MSDSSettingsFragment { Arguments = new Bundle() };
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

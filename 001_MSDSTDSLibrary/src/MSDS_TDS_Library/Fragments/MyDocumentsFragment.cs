@@ -34,8 +34,7 @@ namespace MSDS_TDS_Library.Fragments
 
         public static MyDocumentsFragment NewInstance()
         {
-            var newInstance = new MyDocumentsFragment { Arguments = new Bundle() };
-            return newInstance;
+            return new MyDocumentsFragment { Arguments = new Bundle() };
         }
 
         public static MyDocumentsFragment GetInstance()
@@ -146,7 +145,7 @@ namespace MSDS_TDS_Library.Fragments
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             Activity.Title = "My Documents";
-            var view = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
             return inflater.Inflate(Resource.Layout.fragment_document_lay, null);
         }
 

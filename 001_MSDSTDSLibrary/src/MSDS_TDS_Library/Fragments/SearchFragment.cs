@@ -33,9 +33,9 @@ namespace MSDS_TDS_Library.Fragments
         Button tdsButton;
         AlertDialog alert;
         public static SearchResult searchResultMSDS;
-        MSDS_TDS_Library.Adapters.SearchAdapter mSDSadapter;
+        SearchAdapter mSDSadapter;
         public static SearchResult searchResultTDS;
-        MSDS_TDS_Library.Adapters.SearchAdapter tDSadapter;
+        SearchAdapter tDSadapter;
         private TextView brandText;
         private TextView category;
         private SearchView sv;
@@ -50,21 +50,16 @@ namespace MSDS_TDS_Library.Fragments
         }
         public static SearchFragment NewInstance()
         {
-            {
-                var frag1 = new SearchFragment { Arguments = new Bundle() };
-                return frag1;
-            }
+            return new SearchFragment { Arguments = new Bundle() };
         }
         public static SearchFragment GetInstance()
         {
+            if (searchFragment == null)
             {
-                if (searchFragment == null)
-                {
-                    searchFragment = new SearchFragment { Arguments = new Bundle() };
+                searchFragment = new SearchFragment { Arguments = new Bundle() };
 
-                }
-                return searchFragment;
             }
+            return searchFragment;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
@@ -73,26 +68,26 @@ namespace MSDS_TDS_Library.Fragments
             this.Activity.Title = "Search";
             CheckConfigured();
 
-            var view = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
 
             return inflater.Inflate(Resource.Layout.SearchFragment, null);
         }
 
         public void CreateInstance() {
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.MsdsCountrySetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.MsdsLanguageSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.MsdsBrandSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.MsdsCategorySetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCountrySetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsSearchConfigSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.MsdsSearchConfigSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCountrySetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsLanguageSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsBrandSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCategorySetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.ApplicationLanguageSetting = new Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.Setting(string.Empty, string.Empty);
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.SaveSettings();
-            Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.ReloadSettings();
+            AppSettings.Instance.MsdsCountrySetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.MsdsLanguageSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.MsdsBrandSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.MsdsCategorySetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsCountrySetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsSearchConfigSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.MsdsSearchConfigSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsCountrySetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsLanguageSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsBrandSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.TdsCategorySetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.ApplicationLanguageSetting = new Setting(string.Empty, string.Empty);
+            AppSettings.Instance.SaveSettings();
+            AppSettings.Instance.ReloadSettings();
             CheckConfigured();
 
             }
@@ -201,7 +196,7 @@ namespace MSDS_TDS_Library.Fragments
 
             if (searchResultMSDS != null && AppSettings.iS_MSDSMode)
             {
-                mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultMSDS.DataSheets, false);
+                mSDSadapter = new SearchAdapter(searchResultMSDS.DataSheets, false);
                 mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick += MSDSSaveDataSelected;
                 recyclerView.SetAdapter(mSDSadapter);
@@ -209,21 +204,21 @@ namespace MSDS_TDS_Library.Fragments
             }
             else if (AppSettings.iS_MSDSMode)
             {
-                mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(new List<DataSheet>(), false);
+                mSDSadapter = new SearchAdapter(new List<DataSheet>(), false);
                 mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick += MSDSSaveDataSelected;
                 recyclerView.SetAdapter(mSDSadapter);
             }
             else if (searchResultTDS != null)
             {
-                tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultTDS.DataSheets, false);
+                tDSadapter = new SearchAdapter(searchResultTDS.DataSheets, false);
                 tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
             }
             else
             {
-                tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(new List<DataSheet>(), false);
+                tDSadapter = new SearchAdapter(new List<DataSheet>(), false);
                 tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
@@ -425,7 +420,7 @@ namespace MSDS_TDS_Library.Fragments
 
         private void Rl_Click(object sender, EventArgs e)
         {
-            MSDS_TDS_Library.Adapters.CategoryAdapter.checkedPosition = -1;
+            CategoryAdapter.checkedPosition = -1;
             SelectItemFragment fragment = SelectItemFragment.NewInstance(AppSettings.TDS_CATEGORY);
             this.Activity.Title = "Select product category";
             if (AppSettings.iS_MSDSMode)
@@ -445,7 +440,7 @@ namespace MSDS_TDS_Library.Fragments
             }
             else
             {
-                tDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultTDS != null ? searchResultTDS.DataSheets : new List<DataSheet>(), false);
+                tDSadapter = new SearchAdapter(searchResultTDS != null ? searchResultTDS.DataSheets : new List<DataSheet>(), false);
                 tDSadapter.ItemClick += TDSViewDataSelected;
                 tDSadapter.ItemAddClick += TDSSaveDataSelected;
                 recyclerView.SetAdapter(tDSadapter);
@@ -476,7 +471,7 @@ namespace MSDS_TDS_Library.Fragments
             }
             else
             {
-                mSDSadapter = new MSDS_TDS_Library.Adapters.SearchAdapter(searchResultMSDS != null ? searchResultMSDS.DataSheets : new List<DataSheet>(), false);
+                mSDSadapter = new SearchAdapter(searchResultMSDS != null ? searchResultMSDS.DataSheets : new List<DataSheet>(), false);
                 mSDSadapter.ItemClick += MSDSViewDataSelected;
                 mSDSadapter.ItemAddClick +=MSDSSaveDataSelected; 
                 recyclerView.SetAdapter(mSDSadapter);
@@ -496,7 +491,6 @@ namespace MSDS_TDS_Library.Fragments
             msdsButton.SetTextColor(Color.White);
             sv.SetQuery("", false);
             sv.Iconified = false;
-            var test = "";
             mSDSadapter.NotifyDataSetChanged();
         }
 

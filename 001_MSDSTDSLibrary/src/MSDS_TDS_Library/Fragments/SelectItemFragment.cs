@@ -132,7 +132,7 @@ namespace MSDS_TDS_Library.Fragments
         {
             ShowSpinner();
             categorySettingViewModel = new CategorySettingViewModel();
-            categorySettingViewModel.GetCategories(Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.SearchModeEnum.Tds);
+            categorySettingViewModel.GetCategories(SearchModeEnum.Tds);
             categorySettingViewModel.categoriesEventHandler += TdsCategoryDataReceived;
             categorySettingViewModel.categoriesErrorEventHandler += LanguageDataErrorReceived;
         }
@@ -141,11 +141,11 @@ namespace MSDS_TDS_Library.Fragments
         {
             CategoryAdapter.checkedPosition = -1;
             int selectionPosition = 0;
-            if (Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCategorySetting != null)
+            if (AppSettings.Instance.TdsCategorySetting != null)
             {
                 foreach (Setting setting in categorySettingViewModel.categories)
                 {
-                    if (setting.Name == Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCategorySetting.Name)
+                    if (setting.Name == AppSettings.Instance.TdsCategorySetting.Name)
                     {
                         CategoryAdapter.checkedPosition = selectionPosition;
                     }
@@ -173,7 +173,7 @@ namespace MSDS_TDS_Library.Fragments
         {
             ShowSpinner();
             categorySettingViewModel = new CategorySettingViewModel();
-            categorySettingViewModel.GetCategories(Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model.SearchModeEnum.Msds);
+            categorySettingViewModel.GetCategories(SearchModeEnum.Msds);
             categorySettingViewModel.categoriesEventHandler += MSDSCategoryDataReceived;
             categorySettingViewModel.categoriesErrorEventHandler += LanguageDataErrorReceived;
         }
@@ -219,11 +219,11 @@ namespace MSDS_TDS_Library.Fragments
         {
             SettingsAdapter.checkedPosition = -1;
             int selectionPosition = 0;
-            if (Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsBrandSetting != null)
+            if (AppSettings.Instance.TdsBrandSetting != null)
             {
                 foreach (Setting setting in tDSBrandSettingsViewModel.brands)
                 {
-                    if (setting.Name == Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsBrandSetting.Name)
+                    if (setting.Name == AppSettings.Instance.TdsBrandSetting.Name)
                     {
                         SettingsAdapter.checkedPosition = selectionPosition;
                     }
@@ -256,11 +256,11 @@ namespace MSDS_TDS_Library.Fragments
         {
             SettingsAdapter.checkedPosition = -1;
             int selectionPosition = 0;
-            if (Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsLanguageSetting != null)
+            if (AppSettings.Instance.TdsLanguageSetting != null)
             {
                 foreach (Setting setting in tDSLanguageSettingsViewModel.languages)
                 {
-                    if (setting.Name == Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsLanguageSetting.Name)
+                    if (setting.Name == AppSettings.Instance.TdsLanguageSetting.Name)
                     {
                         SettingsAdapter.checkedPosition = selectionPosition;
                     }
@@ -294,11 +294,11 @@ namespace MSDS_TDS_Library.Fragments
         {
             SettingsAdapter.checkedPosition = -1;
             int selectionPosition = 0;
-            if (Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCountrySetting != null)
+            if (AppSettings.Instance.TdsCountrySetting != null)
             {
                 foreach (Setting setting in tdsCountrySettingViewModel.countries)
                 {
-                    if (setting.Name == Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities.AppSettings.Instance.TdsCountrySetting.Name)
+                    if (setting.Name == AppSettings.Instance.TdsCountrySetting.Name)
                     {
                         SettingsAdapter.checkedPosition = selectionPosition;
                     }

@@ -25,8 +25,7 @@ namespace MSDS_TDS_Library.Fragments
 
         public static SettingsFragment NewInstance()
         {
-            var frag1 = new SettingsFragment { Arguments = new Bundle() };
-            return frag1;
+            return new SettingsFragment { Arguments = new Bundle() };
         }
 
         public static SettingsFragment GetInstance() {

@@ -24,8 +24,7 @@ namespace MSDS_TDS_Library.Fragments
 
         public static TDSSettingsFragment NewInstance()
         {
-            var frag1 = new TDSSettingsFragment { Arguments = new Bundle() };
-            return frag1;
+            return new TDSSettingsFragment { Arguments = new Bundle() };
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
