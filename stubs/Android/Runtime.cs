@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Runtime, Android.OS, Android.Util, Java.Lang, Java.IO and Java.Util.Jar.
+// Stand-in for Mono.Android's Android.Runtime, Android.OS, Android.Util, Java.Lang and Java.IO.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,13 +49,6 @@ namespace Android.Util
 namespace Java.Lang
 {
     public class Object
-    {
-    }
-}
-
-namespace Java.Util.Jar
-{
-    public class JarFile
     {
     }
 }

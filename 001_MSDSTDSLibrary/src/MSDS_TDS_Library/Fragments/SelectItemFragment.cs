@@ -15,7 +15,6 @@ using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Model;
 using Selrotec.Ecommerce.MsdsTdsSearch.MSDS_TDS_Library_Core.Utilities;
 using MSDS_TDS_Library_Core.Activities;
 using Android.Support.V7.App;
-using Java.Util.Jar;
 using Xamarin.Essentials;
 
 namespace MSDS_TDS_Library.Fragments
